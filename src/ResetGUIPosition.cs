@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ResetGUIPosition : MonoBehaviour {
+
+	public void ResetPosition()
+	{
+		this.GetComponent<Scrollbar>().value = 1f;
+	}
+}
