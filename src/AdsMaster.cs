@@ -96,7 +96,7 @@ public class AdsMaster : MonoBehaviour
 		if (PlayerPrefs.GetInt("DisableAds") != 1)
 		{
 			Debug.Log("Show heyzap banner");
-			HeyzapHandler.Instance.ShowBannerAd(HeyzapHandler.BannerPosition.Top, null);
+			HeyzapHandler.Instance.ShowBannerAd(HeyzapHandler.BannerPosition.Top, OnBannerLoaded);
 		}
 	}
 

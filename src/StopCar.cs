@@ -30,7 +30,7 @@ public class StopCar : MonoBehaviour
         }
     }
 
-    void OntriggerExit(Collider car)
+    void OnTriggerExit(Collider car)
     {
         if (car.tag == "Car")
         {

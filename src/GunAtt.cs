@@ -1,0 +1,9 @@
+/*
+ * A weapon's attributes.
+ */
+using UnityEngine;
+
+public class GunAtt : MonoBehaviour
+{
+    public string weaponName;
+}

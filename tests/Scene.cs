@@ -1,0 +1,94 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using UnitySampleAssets.CrossPlatformInput;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Builds objects as a scene would, after a fresh start of the engine and prefs.</summary>
+public abstract class Scene
+{
+    protected Scene()
+    {
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+        CrossPlatformInputManager.Reset();
+        Application.loadedLevelName = "";
+        foreach (Type t in typeof(PlayerManager).Assembly.GetTypes())
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.Static))
+            {
+                if ((f.Name == "instance" || f.Name == "Instance") && f.FieldType == t && !t.Namespace?.StartsWith("BehaviorDesigner") == true)
+                {
+                    f.SetValue(null, null);
+                }
+            }
+        }
+    }
+
+    protected static GameObject Obj(string name = "Object", GameObject parent = null)
+    {
+        GameObject g = new GameObject(name);
+        if (parent != null)
+        {
+            g.transform.SetParent(parent.transform, false);
+        }
+        return g;
+    }
+
+    protected static T Add<T>(GameObject g = null) where T : Component
+    {
+        return (g ?? Obj(typeof(T).Name)).AddComponent<T>();
+    }
+
+    protected static Text Label() { return Add<Text>(); }
+    protected static Image Bar() { return Add<Image>(); }
+
+    /// <summary>Adds a component without running Awake, so a test can wire its fields first.</summary>
+    protected static T Wired<T>(Action<T> wire) where T : Component
+    {
+        GameObject g = Obj(typeof(T).Name);
+        g.SetActive(false);
+        T c = g.AddComponent<T>();
+        wire(c);
+        g.SetActive(true);
+        return c;
+    }
+
+    protected static void Frames(int n) { Engine.Run(n); }
+
+    protected static void Seconds(float s) { Engine.Run((int)Math.Ceiling(s / Engine.FrameTime) + 1); }
+
+    protected static SoundManager Sounds()
+    {
+        GameObject g = Obj("Sounds");
+        Add<AudioSource>(g);
+        SoundManager s = Add<SoundManager>(g);
+        s.RadioNoise = new AudioClip { length = 0.5f };
+        return s;
+    }
+
+    protected static AnalyticsHandler Analytics() { return Add<AnalyticsHandler>(); }
+
+    protected static void RaisePurchase(string id)
+    {
+        FieldInfo f = typeof(Unibiller).GetField("onPurchaseCompleteEvent", BindingFlags.Static | BindingFlags.NonPublic);
+        ((Action<PurchaseEvent>)f.GetValue(null))?.Invoke(new PurchaseEvent { PurchasedItem = new PurchasableItem { Id = id, name = id } });
+    }
+
+    protected static object Field(object o, string name)
+    {
+        for (Type t = o.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            if (f != null)
+            {
+                return f.GetValue(o);
+            }
+        }
+        throw new ArgumentException(name);
+    }
+}
