@@ -17,11 +17,13 @@ public abstract class Scene
         PlayerPrefs.DeleteAll();
         CrossPlatformInputManager.Reset();
         Application.loadedLevelName = "";
+        Screen.width = 1280;
+        Screen.height = 720;
         foreach (Type t in typeof(PlayerManager).Assembly.GetTypes())
         {
             foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.Static))
             {
-                if ((f.Name == "instance" || f.Name == "Instance") && f.FieldType == t && !t.Namespace?.StartsWith("BehaviorDesigner") == true)
+                if ((f.Name == "instance" || f.Name == "Instance") && f.FieldType == t && t.Namespace == null && typeof(MonoBehaviour).IsAssignableFrom(t))
                 {
                     f.SetValue(null, null);
                 }
