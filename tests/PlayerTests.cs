@@ -5,38 +5,6 @@ using Xunit;
 
 public class PlayerTests : Scene
 {
-    PlayerManager player;
-    Text money;
-    GameObject deadPanel;
-
-    PlayerManager MakePlayer()
-    {
-        deadPanel = Obj("DeadPanel");
-        money = Label();
-        GameObject g = Obj("Player");
-        g.SetActive(false);
-        Add<AudioSource>(g);
-        Add<PlayerSounds>(g);
-        PlayerEnterVehicle enter = Add<PlayerEnterVehicle>(g);
-        enter.tankFireCooldown = Bar();
-        Add<PlayerAtts>(g);
-        PlayerManager p = g.AddComponent<PlayerManager>();
-        p.healthGUI = Bar();
-        p.armourGUI = Bar();
-        p.expGUI = Bar();
-        p.deadPanel = deadPanel;
-        p.playerMoneyText = new[] { money };
-        p.playerGoldText = new Text[0];
-        p.playerLevelText = Label();
-        p.bloodFX = Obj("Blood");
-        p.deathPos = Obj("Death").transform;
-        p.deathPos.position = new Vector3(0, -100, 0);
-        p.respawnPos = Obj("Respawn").transform;
-        g.SetActive(true);
-        Frames(1);
-        return p;
-    }
-
     [Fact]
     public void StatsLoadFromPrefsAndSpendingSaves()
     {

@@ -31,6 +31,47 @@ public abstract class Scene
         }
     }
 
+    protected PlayerManager player;
+    protected Text money;
+    protected GameObject deadPanel;
+    GameObject prefabs;
+
+    protected PlayerManager MakePlayer()
+    {
+        deadPanel = Obj("DeadPanel");
+        money = Label();
+        GameObject g = Obj("Player");
+        g.SetActive(false);
+        Add<AudioSource>(g);
+        Add<PlayerSounds>(g);
+        PlayerEnterVehicle enter = Add<PlayerEnterVehicle>(g);
+        enter.tankFireCooldown = Bar();
+        Add<PlayerAtts>(g);
+        PlayerManager p = g.AddComponent<PlayerManager>();
+        p.healthGUI = Bar();
+        p.armourGUI = Bar();
+        p.expGUI = Bar();
+        p.deadPanel = deadPanel;
+        p.playerMoneyText = new[] { money };
+        p.playerGoldText = new Text[0];
+        p.playerLevelText = Label();
+        p.bloodFX = Obj("Blood");
+        p.deathPos = Obj("Death").transform;
+        p.deathPos.position = new Vector3(0, -100, 0);
+        p.respawnPos = Obj("Respawn").transform;
+        g.SetActive(true);
+        Frames(1);
+        return p;
+    }
+
+    /// <summary>An object under an inactive root, as a prefab asset: it runs nothing, its copies do.</summary>
+    protected GameObject Prefab(string name)
+    {
+        prefabs = prefabs ?? Obj("Prefabs");
+        prefabs.SetActive(false);
+        return Obj(name, prefabs);
+    }
+
     protected static GameObject Obj(string name = "Object", GameObject parent = null)
     {
         GameObject g = new GameObject(name);
