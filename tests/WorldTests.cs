@@ -307,6 +307,65 @@ public class WorldTests : Scene
         Seconds(2.5f);
         Assert.True(wreck == null);
     }
+
+    [Fact]
+    public void RadioButtonCyclesStationsAfterStaticAndVolumeFollowsDriving()
+    {
+        player = MakePlayer();
+        Sounds();
+        GameObject radio = Obj("Radio");
+        radio.SetActive(false);
+        RadioTransmitter tx = Add<RadioTransmitter>(radio);
+        tx.AllStations = new[] { "Rock", "Jazz" }.Select(n => new RadioStation { StationName = n, RadioClip = new AudioClip { length = 60 }, RadioSource = Add<AudioSource>() }).ToArray();
+        GameObject car = Obj("CarRadio");
+        Add<AudioSource>(car);
+        tx.PlayerRadio = Add<RadioReciever>(car);
+        radio.SetActive(true);
+        RadioButton button = Add<RadioButton>();
+        button.SelectedStates = new[] { Obj("S0"), Obj("S1") };
+        button.RadioName = Label();
+        Frames(1);
+        Assert.True(tx.AllStations[1].RadioSource.isPlaying);
+        tx.SetPlayerVolume();
+        Assert.Equal(0f, car.GetComponent<AudioSource>().volume);
+
+        button.SetSelected();
+        Assert.True(button.SelectedStates[1].activeSelf);
+        Seconds(0.6f);
+        Assert.Equal("Jazz", button.RadioName.text);
+        Assert.Equal(1, PlayerPrefs.GetInt("LastPlayedRadio"));
+        button.SetSelected();
+        Seconds(0.6f);
+        Assert.Equal("Rock", button.RadioName.text);
+        Assert.True(button.SelectedStates[0].activeSelf);
+    }
+
+    [Fact]
+    public void MissionTimerCountsDownExtendsByVideoAndAbortsAtZero()
+    {
+        MissionManager missions = Add<MissionManager>();
+        Mission mission = Add<Mission>();
+        missions.currentMission = mission;
+        missions.IsCurrentlyOnAMission = true;
+        GameObject[] panels = { Obj("Panel1"), Obj("Panel2") };
+        Timer timer = Add<Timer>(Obj("Timer", mission.gameObject));
+        Add<DeactivateMissionPanels>(mission.gameObject).missionPanels = panels;
+        timer.timer = Label();
+        timer.timerImg = Bar();
+        timer.StartTimer(2, mission);
+        Seconds(1);
+        Assert.Equal("00:00", timer.timer.text);
+        Assert.Equal(0.5f, timer.timerImg.fillAmount, 1);
+        timer.CallBackExtendTimer();
+        Assert.Equal(1, mission.extraTimeCount);
+        Seconds(1.5f);
+        Assert.True(mission.gameObject.activeSelf);
+        Seconds(1);
+        Assert.True(mission.failed);
+        Assert.False(missions.IsCurrentlyOnAMission);
+        Assert.False(mission.gameObject.activeSelf);
+        Assert.False(panels[0].activeSelf);
+    }
 }
 
 static class TestExtensions
