@@ -366,6 +366,44 @@ public class WorldTests : Scene
         Assert.False(mission.gameObject.activeSelf);
         Assert.False(panels[0].activeSelf);
     }
+
+    [Fact]
+    public void TankFiresReloadsScrollsTracksAndCrushesCars()
+    {
+        player = MakePlayer();
+        Add<PlayerWantedLevel>().Also(w => { w.wantedStars = Bar(); w.areaSprite = Add<SpriteRenderer>(); });
+        GameObject tank = Obj("Tank");
+        Rigidbody body = Add<Rigidbody>(tank);
+        body.velocity = new Vector3(0, 0, 2);
+        MeshRenderer track = Add<MeshRenderer>(Obj("Track", tank));
+        Add<TankTrackMovementNewBehaviourScript>(track.gameObject);
+        GameObject rocket = Prefab("Rocket");
+        Add<Rigidbody>(rocket).isKinematic = true;
+        Add<BoxCollider>(rocket).enabled = false;
+        Add<Projectile>(rocket);
+        TankWeapons weapons = Add<TankWeapons>(tank);
+        weapons.spawnPos = Obj("Spawn", tank).transform;
+        weapons.rocketPrefab = rocket;
+        weapons.rocketSpawn = Object.Instantiate(rocket, weapons.spawnPos);
+        weapons.fireDirection = Obj("Aim").transform.Also(t => t.position = new Vector3(0, 0, 10));
+        weapons.tankFire = Add<AudioSource>(tank);
+        Frames(5);
+        Assert.True(track.material.mainTextureOffset.y < 0);
+        GameObject fired = weapons.rocketSpawn;
+        weapons.FireTurret();
+        Assert.Equal(150f, fired.GetComponent<Rigidbody>().velocity.z, 1);
+        Assert.NotSame(fired, weapons.rocketSpawn);
+        Assert.Same(weapons.spawnPos, weapons.rocketSpawn.transform.parent);
+
+        GameObject car = Obj("Car");
+        Add<CarStats>(car);
+        CarHealth health = Add<CarHealth>(car);
+        health.parent = health;
+        health.crimeValue = 2;
+        Add<TankCollision>(tank).OnTriggerEnter(Add<BoxCollider>(car));
+        Assert.False(health.IsAlive());
+        Assert.True(PlayerWantedLevel.instance.wantedStars.fillAmount > 0);
+    }
 }
 
 static class TestExtensions
