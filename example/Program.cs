@@ -131,10 +131,22 @@ public static class Program
     {
         string[] p = path.Split('.');
         owner = Component(Find(p[0]), p[1]);
+        // A longer path goes into a field's own fields, as the inspector shows a nested class.
+        MemberInfo m = Field(owner, p[2], path);
+        for (int i = 3; i < p.Length; i++)
+        {
+            owner = Get(m, owner);
+            m = Field(owner, p[i], path);
+        }
+        return m;
+    }
+
+    static MemberInfo Field(object owner, string name, string path)
+    {
         BindingFlags flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
         for (Type t = owner.GetType(); t != null; t = t.BaseType)
         {
-            MemberInfo m = (MemberInfo)t.GetField(p[2], flags) ?? t.GetProperty(p[2], flags);
+            MemberInfo m = (MemberInfo)t.GetField(name, flags) ?? t.GetProperty(name, flags);
             if (m != null)
             {
                 return m;

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class Apache : MonoBehaviour
 {
-    public ApacheData apacheData;
+    public ApacheData apacheData = new ApacheData();
     public Transform mainRotor;
 
     public void UpdateSpecific()
