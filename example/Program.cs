@@ -131,11 +131,18 @@ public static class Program
     {
         string[] p = path.Split('.');
         owner = Component(Find(p[0]), p[1]);
-        // A longer path goes into a field's own fields, as the inspector shows a nested class.
+        // A longer path goes into a field's own fields, as the inspector shows a nested class,
+        // and a number picks an element of an array or list.
         MemberInfo m = Field(owner, p[2], path);
         for (int i = 3; i < p.Length; i++)
         {
             owner = Get(m, owner);
+            int index;
+            if (owner is IList && int.TryParse(p[i], out index))
+            {
+                owner = ((IList)owner)[index];
+                i++;
+            }
             m = Field(owner, p[i], path);
         }
         return m;
@@ -219,6 +226,14 @@ public static class Program
         if (type.IsEnum)
         {
             return Enum.Parse(type, value);
+        }
+        if (value == "new")
+        {
+            return Activator.CreateInstance(type);
+        }
+        if (type == typeof(LayerMask))
+        {
+            return (LayerMask)int.Parse(value);
         }
         if (type == typeof(AudioClip))
         {
