@@ -324,9 +324,7 @@ public class MenuTests : Scene
             Seconds(1.1f);
             Assert.True(car == null);
 
-            FadeManager fade = Wired<FadeManager>(f => { f.LoadingScreen = Obj(); f.BlackScreen = Obj(); });
-            Add<CanvasGroup>(fade.LoadingScreen);
-            Add<CanvasGroup>(fade.BlackScreen);
+            FadeManager fade = Fade(false);
             Frames(1);
             Seconds(2);
             Assert.False(fade.BlackScreen.activeSelf);

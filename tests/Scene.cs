@@ -114,6 +114,16 @@ public abstract class Scene
         return s;
     }
 
+    /// <summary>A fade manager with loading and black screens; dontFade skips its opening fade.</summary>
+    protected static FadeManager Fade(bool dontFade)
+    {
+        GameObject loading = Obj("Loading");
+        GameObject black = Obj("Black");
+        Add<CanvasGroup>(loading);
+        Add<CanvasGroup>(black);
+        return Wired<FadeManager>(f => { f.LoadingScreen = loading; f.BlackScreen = black; f.dontFade = dontFade; });
+    }
+
     protected static AnalyticsHandler Analytics() { return Add<AnalyticsHandler>(); }
 
     protected static void RaisePurchase(string id)

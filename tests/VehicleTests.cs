@@ -8,8 +8,7 @@ public class VehicleTests : Scene
     public void HelicopterSinksEmptyFliesBoardedBreaksThingsAndItsFallRespawnsThePilot()
     {
         player = MakePlayer();
-        FadeManager fade = Wired<FadeManager>(f => { f.LoadingScreen = Obj(); f.BlackScreen = Obj(); f.dontFade = true; });
-        Add<CanvasGroup>(fade.LoadingScreen);
+        Fade(true);
         Add<Camera>(Obj("Camera")).tag = "MainCamera";
         GameObject heli = Obj("Heli");
         heli.SetActive(false);
@@ -137,8 +136,7 @@ public class VehicleTests : Scene
         player = MakePlayer();
         player.tag = "Player";
         Add<AdsMaster>();
-        FadeManager fade = Wired<FadeManager>(f => { f.LoadingScreen = Obj(); f.BlackScreen = Obj(); f.dontFade = true; });
-        Add<CanvasGroup>(fade.LoadingScreen);
+        Fade(true);
         Add<SceneTransition>(Obj("Exit")).LevelToLoad = "Highway";
         Frames(1);
 
