@@ -2,10 +2,12 @@
 // read from standard input or from the file given as the argument.
 using System;
 using System.Collections;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnitySampleAssets.CrossPlatformInput;
 using Object = UnityEngine.Object;
 
 public static class Program
@@ -53,7 +55,7 @@ public static class Program
                 Find(w[1]).SetActive(bool.Parse(w[2]));
                 break;
             case "add":
-                Add(Find(w[1]), TypeOf(w[2]));
+                Add(Find(w[1]), TypeOf(w[2]), w.Length > 3 ? w[3] : w[2]);
                 break;
             case "set":
                 Set(w[1], w.Skip(2).ToArray());
@@ -73,7 +75,21 @@ public static class Program
                 Console.WriteLine(w[1] + " = " + Show(Get(member, owner)));
                 break;
             case "prefs":
-                Console.WriteLine(w[1] + " = " + PlayerPrefs.Describe(w[1]));
+                if (w.Length > 2)
+                {
+                    SetPref(w[1], string.Join(" ", w.Skip(2)));
+                }
+                else
+                {
+                    Console.WriteLine(w[1] + " = " + PlayerPrefs.Describe(w[1]));
+                }
+                break;
+            case "axis":
+                CrossPlatformInputManager.SetAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture));
+                break;
+            case "screen":
+                Screen.width = int.Parse(w[1]);
+                Screen.height = int.Parse(w[2]);
                 break;
             default:
                 throw new ArgumentException("unknown command " + w[0]);
@@ -100,13 +116,13 @@ public static class Program
         return t;
     }
 
-    // A state machine behaviour goes on the object's Animator, in a state named after its class.
-    static void Add(GameObject g, Type type)
+    // A state machine behaviour goes on the object's Animator, in the named state.
+    static void Add(GameObject g, Type type, string state)
     {
         if (typeof(StateMachineBehaviour).IsAssignableFrom(type))
         {
             Animator animator = g.GetComponent<Animator>() ?? g.AddComponent<Animator>();
-            animator.AddBehaviour(type.Name, (StateMachineBehaviour)Activator.CreateInstance(type));
+            animator.AddBehaviour(state, (StateMachineBehaviour)Activator.CreateInstance(type));
             return;
         }
         g.AddComponent(type);
@@ -218,9 +234,13 @@ public static class Program
             }
             return type == typeof(GameObject) ? g : type == typeof(Transform) ? (object)g.transform : g.GetComponent(type);
         }
-        if (type == typeof(Vector3) || type == typeof(Vector2))
+        if (type == typeof(Vector3) || type == typeof(Vector2) || type == typeof(Color))
         {
-            float[] f = value.Split(',').Select(float.Parse).ToArray();
+            float[] f = value.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+            if (type == typeof(Color))
+            {
+                return new Color(f[0], f[1], f[2], f.Length > 3 ? f[3] : 1);
+            }
             return type == typeof(Vector3) ? (object)new Vector3(f[0], f[1], f.Length > 2 ? f[2] : 0) : new Vector2(f[0], f[1]);
         }
         if (type.IsEnum)
@@ -277,12 +297,37 @@ public static class Program
         g.SendMessage(w[2], arg);
     }
 
+    // An engine object shows its name, even a Transform that lists its children.
     static string Show(object v)
     {
-        if (v is IEnumerable && !(v is string))
+        if (v == null || (v is Object && (Object)v == null))
+        {
+            return "null";
+        }
+        if (v is IEnumerable && !(v is string) && !(v is Object))
         {
             return string.Join(" ", ((IEnumerable)v).Cast<object>().Select(Show));
         }
-        return v == null || (v is Object && (Object)v == null) ? "null" : v.ToString();
+        return v.ToString();
+    }
+
+    // A saved value, as an earlier run would have stored it: a whole number, a number with a
+    // point, or text.
+    static void SetPref(string key, string value)
+    {
+        int i;
+        float f;
+        if (int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
+        {
+            PlayerPrefs.SetInt(key, i);
+        }
+        else if (value.Contains(".") && float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out f))
+        {
+            PlayerPrefs.SetFloat(key, f);
+        }
+        else
+        {
+            PlayerPrefs.SetString(key, value);
+        }
     }
 }

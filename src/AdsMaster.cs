@@ -160,8 +160,8 @@ public class AdsMaster : MonoBehaviour
 				PlayerPrefsHelper.SetInt("playerAmmo" + i, PlayerPrefsHelper.GetInt("playerAmmoMax" + i));
 			}
 		}
-		// Armour becomes 200 plus 50 per upgrade level, so upgrade level 2 gives 300.
-		PlayerPrefsHelper.SetFloat("playerArmour", 200 + (50 * PlayerPrefsHelper.GetInt("playerArmourUpgrade", 0)));
+		// Armour becomes the saved maximum, 200 before any upgrade, as PlayerManager reads it.
+		PlayerPrefsHelper.SetFloat("playerArmour", PlayerPrefsHelper.GetInt("playerArmourUpgrade", 200));
 		if (PlayerManager.instance != null)
 		{
 			PlayerManager.instance.UpdateArmour();

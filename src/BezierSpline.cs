@@ -6,7 +6,9 @@ using UnityEngine;
 
 public class BezierSpline : MonoBehaviour
 {
-    /// <summary>The player's cover modes; Free marks a spline with open ends.</summary>
+    /// <summary>
+    /// The player's cover modes; Free marks a spline with open ends.
+    /// </summary>
     public static class BezierControlPointMode
     {
         public const PlayerAtts.SplineMode Free = PlayerAtts.SplineMode.Free;
@@ -15,12 +17,22 @@ public class BezierSpline : MonoBehaviour
     public Vector3[] points = new Vector3[0];
     public Transform player;
 
-    /// <summary>Samples taken along the spline when looking for the point nearest the player.</summary>
+    /// <summary>
+    /// Samples taken along the spline when looking for the point nearest the player.
+    /// </summary>
     public int closePointSamples = 100;
 
-    int CurveCount { get { return (points.Length - 1) / 3; } }
+    int CurveCount
+    {
+        get
+        {
+            return (points.Length - 1) / 3;
+        }
+    }
 
-    /// <summary>Picks the segment for t in [0, 1] and returns the local t within it.</summary>
+    /// <summary>
+    /// Picks the segment for t in [0, 1] and returns the local t within it.
+    /// </summary>
     int Segment(ref float t)
     {
         t = Mathf.Clamp01(t);
@@ -51,7 +63,9 @@ public class BezierSpline : MonoBehaviour
         return transform.TransformDirection(d).normalized;
     }
 
-    /// <summary>Finds the sampled point nearest the player, returning its progress and position.</summary>
+    /// <summary>
+    /// Finds the sampled point nearest the player, returning its progress and position.
+    /// </summary>
     public void GetClosePointToPlayer(ref float progress, ref Vector3 point)
     {
         if (player == null)

@@ -1,6 +1,6 @@
 /*
  * A car's health. Child colliders carry their own CarHealth whose parent is the car's main one,
- * which takes all damage. At zero the car explodes: the player is taken out if driving it and a
+ * which takes all damage. At zero the car explodes with a sound: the player is taken out if driving it and a
  * traffic car leaves play.
  */
 using UnityEngine;
@@ -29,6 +29,9 @@ public class CarHealth : MonoBehaviour, IDamageable
         {
             health = 0;
             alive = false;
+            GameObject sound = new GameObject("CarExplosionSound");
+            sound.transform.position = transform.position;
+            SoundManager.instance.PlayCarExplosionSound(sound.AddComponent<AudioSource>());
             AxisCarController controller = GetComponentInChildren<AxisCarController>();
             if (controller != null && controller.inputEnabled)
             {
@@ -55,6 +58,6 @@ public class CarHealth : MonoBehaviour, IDamageable
 
     public float CrimeValue()
     {
-        return crimeValue;
+        return parent.crimeValue;
     }
 }

@@ -108,7 +108,7 @@ public class CoverWalkSMB : CustomSMB
         else
         {
             // Crouch picks the speed, scaled by frame time.
-            playerT.transform.Translate(direction * (animator.GetBool(_crouchPar) ? plAtts.coverWalkSpeedCrouch : plAtts.coverWalkSpeed) * Time.deltaTime);
+            playerT.transform.Translate(direction * (animator.GetBool(_crouchPar) ? plAtts.coverWalkSpeedCrouch : plAtts.coverWalkSpeed) * Time.deltaTime, Space.World);
 
         }
 

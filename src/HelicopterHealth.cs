@@ -41,6 +41,6 @@ public class HelicopterHealth : MonoBehaviour, IDamageable
 
     public float CrimeValue()
     {
-        return crimeValue;
+        return parent.crimeValue;
     }
 }

@@ -14,7 +14,10 @@ public class Hud : MonoBehaviour
     public List<GameObject> menuItems = new List<GameObject>();
     public int currentItem;
 
-    /// <summary>Adds the weapon to the menu and returns its slot, or -1 if it is there already or the menu is full.</summary>
+    /// <summary>
+    /// Adds the weapon to the menu and returns its slot, or -1 if it is there already or the
+    /// menu is full.
+    /// </summary>
     public int AddGoToMenu(GameObject item)
     {
         if (menuItems.Contains(item) || menuItems.Count >= maxItems)
@@ -37,7 +40,9 @@ public class Hud : MonoBehaviour
         infoText.text = "";
     }
 
-    /// <summary>Selects the item in the menu slot and shows only that weapon.</summary>
+    /// <summary>
+    /// Selects the item in the menu slot and shows only that weapon.
+    /// </summary>
     public void ItemTouch(int itemNo)
     {
         if (itemNo < 0 || itemNo >= menuItems.Count)
@@ -51,7 +56,9 @@ public class Hud : MonoBehaviour
         }
     }
 
-    /// <summary>Closes the weapon menu after a choice.</summary>
+    /// <summary>
+    /// Closes the weapon menu after a choice.
+    /// </summary>
     public void IndicatorTouch()
     {
         if (weaponMenu != null)

@@ -19,7 +19,13 @@ public class Minimap : MonoBehaviour
         {
             iconTargets.Clear();
         }
-        map.icons.RemoveAll(i => i == null);
+        for (int i = map.icons.Count - 1; i >= 0; i--)
+        {
+            if (map.icons[i] == null)
+            {
+                map.icons.RemoveAt(i);
+            }
+        }
         foreach (MapIcon icon in map.icons)
         {
             if (!iconTargets.Contains(icon.target))

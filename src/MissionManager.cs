@@ -1,5 +1,5 @@
 /*
- * Knows whether a mission is under way and ends it on abort.
+ * Knows whether a mission is under way and ends it on abort, stopping the mission timer.
  */
 using UnityEngine;
 
@@ -8,6 +8,7 @@ public class MissionManager : MonoBehaviour
     public static MissionManager instance;
     public bool IsCurrentlyOnAMission;
     public Mission currentMission;
+    public Timer timer;
 
     void Awake()
     {
@@ -19,6 +20,10 @@ public class MissionManager : MonoBehaviour
         if (currentMission != null)
         {
             currentMission.gameObject.SetActive(false);
+        }
+        if (timer != null)
+        {
+            timer.ResetTimer();
         }
         currentMission = null;
         IsCurrentlyOnAMission = false;

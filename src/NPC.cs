@@ -20,7 +20,7 @@ public class NPC : MonoBehaviour
 
     void Update()
     {
-        if (targetNode != null && (endPos - transform.position).sqrMagnitude <= arriveDistance * arriveDistance)
+        if (targetNode != null && (new Vector3(endPos.x, transform.position.y, endPos.z) - transform.position).sqrMagnitude <= arriveDistance * arriveDistance)
         {
             if (targetNode.NodeConnections.Count > 0)
             {

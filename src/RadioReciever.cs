@@ -14,7 +14,9 @@ public class RadioReciever : MonoBehaviour
         source = GetComponent<AudioSource>();
     }
 
-    /// <summary>Station ids past the last station wrap to 0, as FindStation does.</summary>
+    /// <summary>
+    /// Station ids past the last station wrap to 0, as FindStation does.
+    /// </summary>
     public void SetRadio(int id)
     {
         if (id > RadioTransmitter.instance.AllStations.Length - 1)
@@ -28,11 +30,15 @@ public class RadioReciever : MonoBehaviour
         source.Play();
     }
 
-    /// <summary>Steps through the stations and remembers the choice for the next drive.</summary>
+    /// <summary>
+    /// Steps through the stations, remembers the choice for the next drive and brings the
+    /// volume back as the transmitter sets it.
+    /// </summary>
     public void NextRadio(int step)
     {
         SetRadio(CurrStationId + step);
         PlayerPrefs.SetInt("LastPlayedRadio", CurrStationId);
+        RadioTransmitter.instance.SetPlayerVolume();
     }
 
     public void SetVolume(float volume)

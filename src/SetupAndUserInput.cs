@@ -32,7 +32,9 @@ public class SetupAndUserInput : MonoBehaviour
         Fire2Press = CrossPlatformInputManager.GetButton("Fire2");
     }
 
-    /// <summary>The input direction relative to the camera, and its angle from the player's facing.</summary>
+    /// <summary>
+    /// The input direction relative to the camera, and its angle from the player's facing.
+    /// </summary>
     public void CalculateRefs(ref Vector3 targetDirection, ref float inputAngle)
     {
         Vector3 forward = mainCamera.forward;

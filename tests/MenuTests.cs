@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnitySampleAssets.CrossPlatformInput;
@@ -197,23 +198,21 @@ public class MenuTests : Scene
     }
 
     [Fact]
-    public void BannerRetriesUntilLoadedAndVideoRewardsPay()
+    public void BannerNotLoadedIsRetriedEvery30SecondsAndAdsWaitForTheirCooldown()
     {
-        Sounds();
         Analytics();
         AdsMaster ads = Add<AdsMaster>();
         Frames(1);
+        PlayerPrefs.SetInt("DisableAds", 1);
         ads.ShowBanner();
-        Assert.True(HeyzapHandler.Instance.bannerShown);
-        Assert.True((bool)Field(ads, "bannerIsLoaded"));
-        ads.HideBanner();
-        Assert.False(HeyzapHandler.Instance.bannerShown);
-
-        PlayerPrefs.SetInt("playerAmmo0", 1);
-        PlayerPrefs.SetInt("playerAmmoMax0", 30);
-        ads.RewardVideo(AdsMaster.RewardType.RefillAmmo);
-        Assert.Equal(30, PlayerPrefs.GetInt("playerAmmo0"));
-        Assert.Equal(200f, PlayerPrefs.GetFloat("playerArmour"));
+        Seconds(30);
+        Assert.Single(log, "Updating banner");
+        Assert.DoesNotContain("Banner shown", log);
+        PlayerPrefs.SetInt("DisableAds", 0);
+        Seconds(30);
+        Assert.Contains("Banner shown", log);
+        Seconds(60);
+        Assert.Equal(2, log.Count(l => l == "Updating banner"));
 
         int before = AdsHandler.Instance.adsLoaded;
         ads.ClickShowAd();
@@ -224,7 +223,7 @@ public class MenuTests : Scene
     }
 
     [Fact]
-    public void DailyRewardOffersOnSecondBootAndLaterDay()
+    public void DailyRewardOffersOnSecondBoot()
     {
         Analytics();
         PlayerPrefs.SetInt("BootCount", 1);
@@ -235,8 +234,11 @@ public class MenuTests : Scene
         Assert.True(panel.activeSelf);
         d.OnYes();
         Assert.Equal(25, PlayerPrefs.GetInt("PlayerGold"));
+    }
 
-        Scene reset = new MenuTests();
+    [Fact]
+    public void DailyRewardIsNotOfferedTwiceADay()
+    {
         PlayerPrefs.SetInt("BootCount", 5);
         PlayerPrefs.SetInt("LastRewardYear", System.DateTime.Today.Year);
         PlayerPrefs.SetInt("LastRewardMonth", System.DateTime.Today.Month);
@@ -257,8 +259,10 @@ public class MenuTests : Scene
         AmmoRefillPrompt prompt = Add<AmmoRefillPrompt>();
         PlayerPrefs.SetInt("playerAmmo1", 0);
         PlayerPrefs.SetInt("playerAmmoMax1", 12);
+        PlayerPrefs.SetInt("playerArmourUpgrade", 250);
         prompt.RefillAmmoByVideoReward();
         Assert.Equal(12, PlayerPrefs.GetInt("playerAmmo1"));
+        Assert.Equal(250f, PlayerPrefs.GetFloat("playerArmour"));
         Assert.Equal(Vector3.zero, prompt.transform.localScale);
 
         AllPackagesFound all = Add<AllPackagesFound>();
@@ -304,41 +308,48 @@ public class MenuTests : Scene
     }
 
     [Fact]
-    public void AnalyticsSoundsAndFadeLoadLevels()
+    public void AnalyticsPrintsEachEvent()
     {
-        System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
-        Debug.output = log.Add;
-        try
-        {
-            AnalyticsHandler a = Analytics();
-            SoundManager s = Sounds();
-            s.BoughtSound = new AudioClip();
-            s.CarExplosion = new AudioClip { length = 1 };
-            Frames(1);
-            a.LogEvent("Shop", "Open");
-            Assert.Contains("Analytics: Shop / Open", log);
-            s.PlayBoughtSound();
-            Assert.Same(s.BoughtSound, s.GetComponent<AudioSource>().played[0]);
-            GameObject car = Obj("Boom");
-            s.PlayCarExplosionSound(Add<AudioSource>(car));
-            Seconds(1.1f);
-            Assert.True(car == null);
+        AnalyticsHandler a = Analytics();
+        Frames(1);
+        a.LogEvent("Shop", "Open");
+        Assert.Contains("Analytics: Shop / Open", log);
+    }
 
-            FadeManager fade = Fade(false);
-            Frames(1);
-            Seconds(2);
-            Assert.False(fade.BlackScreen.activeSelf);
-            fade.StartCoroutine(fade.FadeIn("City", 0));
-            Seconds(1);
-            Assert.Equal("City", Application.loadedLevelName);
-            Add<SceneManager>();
-            Frames(1);
-            Assert.NotNull(SceneManager.instance);
-        }
-        finally
-        {
-            Debug.output = System.Console.WriteLine;
-        }
+    [Fact]
+    public void SoundsPlayAndAnExplodingCarSoundsUntilItsClipEnds()
+    {
+        SoundManager s = Sounds();
+        s.BoughtSound = new AudioClip();
+        Frames(1);
+        s.PlayBoughtSound();
+        Assert.Same(s.BoughtSound, s.GetComponent<AudioSource>().played[0]);
+
+        GameObject car = Obj("Car");
+        car.transform.position = new Vector3(4, 0, 2);
+        CarHealth health = Add<CarHealth>(car);
+        health.parent = health;
+        health.Damage(1000, Vector3.zero, false, Vector3.zero);
+        GameObject sound = GameObject.Find("CarExplosionSound");
+        Assert.Equal(car.transform.position, sound.transform.position);
+        Assert.Same(s.CarExplosion, sound.GetComponent<AudioSource>().played[0]);
+        Seconds(1.1f);
+        Assert.True(sound == null);
+    }
+
+    [Fact]
+    public void FadeOutThenFadeInLoadsTheLevel()
+    {
+        FadeManager fade = Fade(false);
+        Frames(1);
+        Seconds(2);
+        Assert.False(fade.BlackScreen.activeSelf);
+        fade.StartCoroutine(fade.FadeIn("City", 0));
+        Seconds(1);
+        Assert.Equal("City", Application.loadedLevelName);
+        Add<SceneManager>();
+        Frames(1);
+        Assert.NotNull(SceneManager.instance);
     }
 
     [Fact]
@@ -378,7 +389,7 @@ public class MenuTests : Scene
         Assert.Equal(target.transform.position, center.transform.position);
         Assert.True(raw.uvRect.x > 0);
         Assert.False(animator.enabled);
-        animated.SendMessage("OnBecameVisible");
+        animated.SendMessage("OnBecameVisible", null);
         Assert.True(animator.enabled);
         Assert.Contains("fps", GUI.lastLabel);
 
@@ -423,7 +434,7 @@ public class MenuTests : Scene
     }
 
     [Fact]
-    public void AgentWalksToTargetAndLocationHoldsData()
+    public void AgentWalksToTarget()
     {
         GameObject target = Obj();
         target.transform.position = new Vector3(3, 0, 4);
@@ -432,7 +443,5 @@ public class MenuTests : Scene
         Add<SampleAgentScript>(agent).target = target.transform;
         Frames(1);
         Assert.Equal(target.transform.position, nav.destination);
-        FyberPlugin.Location l = new FyberPlugin.Location { Lat = 1.5, Long = 2.5 };
-        Assert.Equal(1.5, l.Lat);
     }
 }

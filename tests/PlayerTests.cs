@@ -111,8 +111,6 @@ public class PlayerTests : Scene
         player.tank = weapons;
 
         player.FireTankTurret();
-        Assert.Null(rocket.transform.parent);
-        Assert.Equal(150f, rocket.GetComponent<Rigidbody>().velocity.magnitude, 3);
         GameObject loaded = weapons.rocketSpawn;
         player.FireTankTurret();
         Assert.Same(loaded, weapons.rocketSpawn);

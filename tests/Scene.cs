@@ -11,14 +11,20 @@ using Xunit;
 /// <summary>Builds objects as a scene would, after a fresh start of the engine and prefs.</summary>
 public abstract class Scene
 {
+    /// <summary>What the scripts log during the test.</summary>
+    protected readonly System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
+
     protected Scene()
     {
+        Debug.output = log.Add;
         Engine.Reset();
         PlayerPrefs.DeleteAll();
         CrossPlatformInputManager.Reset();
         Application.loadedLevelName = "";
         Screen.width = 1280;
         Screen.height = 720;
+        HeyzapHandler.Instance = new HeyzapHandler();
+        purchaseEvent.SetValue(null, null);
         foreach (Type t in typeof(PlayerManager).Assembly.GetTypes())
         {
             foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.Static))
@@ -111,6 +117,7 @@ public abstract class Scene
         Add<AudioSource>(g);
         SoundManager s = Add<SoundManager>(g);
         s.RadioNoise = new AudioClip { length = 0.5f };
+        s.CarExplosion = new AudioClip { length = 1 };
         return s;
     }
 
@@ -126,22 +133,10 @@ public abstract class Scene
 
     protected static AnalyticsHandler Analytics() { return Add<AnalyticsHandler>(); }
 
+    static readonly FieldInfo purchaseEvent = typeof(Unibiller).GetField("onPurchaseCompleteEvent", BindingFlags.Static | BindingFlags.NonPublic);
+
     protected static void RaisePurchase(string id)
     {
-        FieldInfo f = typeof(Unibiller).GetField("onPurchaseCompleteEvent", BindingFlags.Static | BindingFlags.NonPublic);
-        ((Action<PurchaseEvent>)f.GetValue(null))?.Invoke(new PurchaseEvent { PurchasedItem = new PurchasableItem { Id = id, name = id } });
-    }
-
-    protected static object Field(object o, string name)
-    {
-        for (Type t = o.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-            if (f != null)
-            {
-                return f.GetValue(o);
-            }
-        }
-        throw new ArgumentException(name);
+        ((Action<PurchaseEvent>)purchaseEvent.GetValue(null))?.Invoke(new PurchaseEvent { PurchasedItem = new PurchasableItem { Id = id, name = id } });
     }
 }

@@ -33,12 +33,13 @@ public class WorldTests : Scene
         Add<NavMeshAgent>(police);
         Add<AudioSource>(police);
         Add<AIController>(police).NoticeSounds = new[] { new AudioClip() };
-        Add<MapIcon>(Prefab("Icon"));
+        GameObject icon = Prefab("Icon");
+        Add<MapIcon>(icon);
         PlayerWantedLevel wanted = player.gameObject.AddComponent<PlayerWantedLevel>();
         wanted.wantedStars = Bar();
         wanted.areaSprite = Add<SpriteRenderer>();
         wanted.policeOfficerPrefab = police;
-        wanted.policeMapIconPrefab = police.transform.parent.Find("Icon").gameObject;
+        wanted.policeMapIconPrefab = icon;
         Frames(1);
         Assert.Contains(border, grid.GetObjectsInCell(new Vector2(0, 0)));
         Assert.Contains(border, grid.GetObjectsInCell(new Vector2(1, 1)));
@@ -74,7 +75,7 @@ public class WorldTests : Scene
         Add<NavMeshAgent>(ai).velocity = new Vector3(0, 0, 1);
         Add<AudioSource>(ai);
         Add<BehaviorDesigner.Runtime.BehaviorTree>(ai);
-        Obj("MuzzleFlash", Obj("Gun", ai)).AddComponent<ParticleSystem>();
+        Obj("MuzzleFlash", Obj("Gun", ai)).AddComponent<ParticleSystem>().isPlaying = false;
         Rigidbody bone = Add<Rigidbody>(Obj("Bone", ai));
         AIController c = Add<AIController>(ai);
         c.police = true;
@@ -156,17 +157,19 @@ public class WorldTests : Scene
         Frames(1);
         Assert.False(anim.GetBool("Look"));
 
+        // A wall along Z: the walk goes along it, not into it.
+        atts.spline1.transform.rotation = Quaternion.Euler(0, 90, 0);
+        p.transform.position = new Vector3(0.5f, 0, 0);
         anim.Play("CoverUpWalkRight");
         atts.splineMode = PlayerAtts.SplineMode.Free;
         CrossPlatformInputManager.SetAxis("Horizontal", 1);
         atts.progress = 0.02f;
-        Vector3 before = p.transform.position;
         Frames(1);
         Assert.Equal(0f, anim.GetFloat("Speed"));
-        Assert.Equal(before, p.transform.position);
-        atts.progress = 0.5f;
-        Frames(1);
-        Assert.NotEqual(before, p.transform.position);
+        Assert.Equal(new Vector3(0.5f, 0, 0), p.transform.position);
+        Frames(5);
+        Assert.Equal(0.5f, p.transform.position.x, 3);
+        Assert.True(p.transform.position.z < -0.05f);
 
         anim.Play("LCrouchIdle");
         CrossPlatformInputManager.Button("Cover").Pressed();
@@ -214,6 +217,7 @@ public class WorldTests : Scene
     [Fact]
     public void TrafficCarDrivesStopsBehindACarMovesOnAndIsPooled()
     {
+        Sounds();
         Add<CarManager>().spawnedCount = 1;
         GameObject car = Obj("Car");
         Add<CarStats>(car);
@@ -224,16 +228,20 @@ public class WorldTests : Scene
         traffic.wheels = new[] { Obj("Wheel", car).transform };
         traffic.RayCastTransform = traffic.rayForward = traffic.rayLeft = traffic.rayRight = Obj("Rays", car).transform;
         GameObject next = Obj("Next");
-        next.transform.position = new Vector3(0, 0, 100);
+        next.transform.position = new Vector3(0, 3, 5);
         traffic.targetNode = Add<Node>(next);
         traffic.endPos = next.transform.position;
+        Node beyond = Add<Node>(Obj("Beyond"));
+        beyond.transform.position = new Vector3(0, 0, 100);
+        traffic.targetNode.NodeConnections.Add(beyond);
         GameObject stopper = Obj("Stop", car);
         StopCar stop = Add<StopCar>(stopper);
         traffic.Init();
         Frames(1);
         traffic.curSpeed = traffic.MoveSpeed;
         Seconds(1);
-        Assert.True(car.transform.position.z > 5);
+        Assert.True(car.transform.position.z > 6);
+        Assert.Same(beyond, traffic.targetNode);
 
         GameObject other = Obj("Other");
         other.tag = "Car";
@@ -297,8 +305,9 @@ public class WorldTests : Scene
         spawner.Particles = spray;
         spawner.Spawn();
         spawner.Spawn();
-        Assert.True(Exists("Spray(Clone)"));
         Frames(1);
+        Assert.True(Exists("Spray(Clone)"));
+        Seconds(1);
         Assert.False(Exists("Spray(Clone)"));
         Seconds(2.5f);
         Assert.True(litter == null);
@@ -334,9 +343,11 @@ public class WorldTests : Scene
         Seconds(0.6f);
         Assert.Equal("Jazz", button.RadioName.text);
         Assert.Equal(1, PlayerPrefs.GetInt("LastPlayedRadio"));
+        player.EnterVehicle(car.transform);
         button.SetSelected();
         Seconds(0.6f);
         Assert.Equal("Rock", button.RadioName.text);
+        Assert.Equal(tx.initialVolume, car.GetComponent<AudioSource>().volume);
         Assert.True(button.SelectedStates[0].activeSelf);
     }
 
@@ -368,9 +379,28 @@ public class WorldTests : Scene
     }
 
     [Fact]
+    public void FailedExtensionAbortsTheMissionAndStopsItsTimer()
+    {
+        MissionManager missions = Add<MissionManager>();
+        Mission mission = Add<Mission>();
+        missions.currentMission = mission;
+        missions.IsCurrentlyOnAMission = true;
+        missions.timer = Add<Timer>();
+        missions.timer.timer = Label();
+        missions.timer.timerImg = Bar();
+        missions.timer.StartTimer(1, mission);
+        missions.timer.CallBackExtendTimerFailed();
+        Assert.False(missions.IsCurrentlyOnAMission);
+        Seconds(2);
+        Assert.False(mission.failed);
+        Assert.Single(log, "Mission aborted");
+    }
+
+    [Fact]
     public void TankFiresReloadsScrollsTracksAndCrushesCars()
     {
         player = MakePlayer();
+        Sounds();
         Add<PlayerWantedLevel>().Also(w => { w.wantedStars = Bar(); w.areaSprite = Add<SpriteRenderer>(); });
         GameObject tank = Obj("Tank");
         Rigidbody body = Add<Rigidbody>(tank);
@@ -400,9 +430,11 @@ public class WorldTests : Scene
         CarHealth health = Add<CarHealth>(car);
         health.parent = health;
         health.crimeValue = 2;
-        Add<TankCollision>(tank).OnTriggerEnter(Add<BoxCollider>(car));
+        GameObject door = Obj("Door", car);
+        Add<CarHealth>(door).parent = health;
+        Add<TankCollision>(tank).OnTriggerEnter(Add<BoxCollider>(door));
         Assert.False(health.IsAlive());
-        Assert.True(PlayerWantedLevel.instance.wantedStars.fillAmount > 0);
+        Assert.Equal(0.2f, PlayerWantedLevel.instance.wantedStars.fillAmount, 3);
     }
 }
 

@@ -9,13 +9,11 @@ namespace BehaviorDesigner.Runtime
     public class BehaviorTree : MonoBehaviour
     {
         public List<Task> activeTasks = new List<Task>();
-        public bool isRunning = true;
 
         public List<Task> GetActiveTasks() { return activeTasks; }
 
         public void DisableBehavior()
         {
-            isRunning = false;
             activeTasks = new List<Task>();
         }
     }
@@ -60,10 +58,6 @@ namespace BehaviorDesigner.Runtime.Tactical
 {
     public interface IAttackAgent
     {
-        float AttackDistance();
-        bool CanAttack();
-        float AttackAngle();
-        void Attack(Vector3 targetPosition);
     }
 
     public interface IActor

@@ -20,7 +20,5 @@ public class RCCCarCamera : MonoBehaviour
 
 public class RCCCarCameraConfig : MonoBehaviour
 {
-    public bool applied;
-
-    public void SetCameraData() { applied = true; }
+    public void SetCameraData() { }
 }

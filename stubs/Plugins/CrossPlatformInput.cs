@@ -32,7 +32,6 @@ namespace UnitySampleAssets.CrossPlatformInput
 
         public static bool GetButton(string name) { return Button(name).pressed; }
         public static bool GetButtonDown(string name) { VirtualButton b = Button(name); return b.pressed && b.changeFrame == Engine.frame; }
-        public static bool GetButtonUp(string name) { VirtualButton b = Button(name); return !b.pressed && b.changeFrame == Engine.frame; }
 
         public class VirtualButton
         {

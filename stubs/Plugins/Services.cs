@@ -1,5 +1,5 @@
 // Stands in for the ad, analytics and billing SDKs. Ads show nothing: a rewarded video counts as
-// watched at once and a banner reports that it loaded. Analytics prints each event. Billing always
+// watched at once and a banner reports that it loaded; showing and hiding a banner is logged. Analytics prints each event. Billing always
 // answers unpaid: a purchase never completes.
 using System;
 using UnityEngine;
@@ -11,20 +11,24 @@ public class HeyzapHandler
 
     public enum BannerPosition
     {
-        Top,
-        Bottom
+        Top
     }
 
     public void ShowBannerAd(BannerPosition position, Action onLoaded)
     {
         bannerShown = true;
+        Debug.Log("Banner shown");
         if (onLoaded != null)
         {
             onLoaded();
         }
     }
 
-    public void HideBannerAd() { bannerShown = false; }
+    public void HideBannerAd()
+    {
+        bannerShown = false;
+        Debug.Log("Banner hidden");
+    }
 }
 
 public class AdsHandler

@@ -47,9 +47,6 @@ namespace UnityEngine
         public Collider collider;
 
         public Collision(Collider collider) { this.collider = collider; }
-
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public struct Ray
@@ -128,12 +125,6 @@ namespace UnityEngine
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
         public void SetTexture(string propertyName, Texture value) { textures[propertyName] = value; }
-
-        public Texture GetTexture(string propertyName)
-        {
-            Texture t;
-            return textures.TryGetValue(propertyName, out t) ? t : null;
-        }
     }
 
     /// <summary>
@@ -216,11 +207,14 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip shot, float volumeScale) { played.Add(shot); }
     }
 
+    /// <summary>Plays from its creation, as the engine's play-on-awake default does.</summary>
     public class ParticleSystem : Component
     {
         public bool isPlaying;
         public float duration = 1;
         float stopTime = -1;
+
+        void Awake() { Play(); }
 
         public void Play()
         {
@@ -244,8 +238,6 @@ namespace UnityEngine
 
     public enum AvatarIKGoal
     {
-        LeftFoot,
-        RightFoot,
         LeftHand,
         RightHand
     }
@@ -253,8 +245,6 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         public int shortNameHash;
-
-        public bool IsName(string name) { return Animator.StringToHash(name) == shortNameHash; }
     }
 
     /// <summary>
@@ -290,7 +280,6 @@ namespace UnityEngine
         public void SetInteger(int id, int value) { parameters[id] = value; }
         public int GetInteger(int id) { object v; return parameters.TryGetValue(id, out v) ? (int)v : 0; }
         public bool IsInTransition(int layerIndex) { return inTransition; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return current; }
 
         public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
         public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }

@@ -118,22 +118,15 @@ namespace UnityEngine
             }
             ParameterInfo[] ps = m.GetParameters();
             object[] args = ps.Length == 0 ? null : new object[] { value };
-            object result;
             try
             {
-                result = m.Invoke(c, args);
+                return m.Invoke(c, args);
             }
             catch (TargetInvocationException e)
             {
                 System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                 throw;
             }
-            IEnumerator routine = result as IEnumerator;
-            if (routine != null && c is MonoBehaviour)
-            {
-                return ((MonoBehaviour)c).StartCoroutine(routine);
-            }
-            return result;
         }
 
         static MethodInfo FindMethod(Type type, string name)
@@ -231,32 +224,20 @@ namespace UnityEngine
                 }
                 if (i.time <= Time.time)
                 {
-                    if (i.repeat > 0)
-                    {
-                        i.time += i.repeat;
-                    }
-                    else
-                    {
-                        invocations.Remove(i);
-                    }
+                    invocations.Remove(i);
                     Message(i.owner, i.method, null);
                 }
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
         {
-            invocations.Add(new Invocation { owner = owner, method = method, time = Time.time + delay, repeat = repeat });
+            invocations.Add(new Invocation { owner = owner, method = method, time = Time.time + delay });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
-            invocations.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invocations.Any(i => i.owner == owner && (method == null || i.method == method));
+            invocations.RemoveAll(i => i.owner == owner && i.method == method);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -294,7 +275,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (Time.time < co.until || Time.realtimeSinceStartup < co.realUntil)
+                if (Time.time < co.until)
                 {
                     continue;
                 }
@@ -307,7 +288,6 @@ namespace UnityEngine
             co.lastFrame = frame;
             co.waitFor = null;
             co.until = 0;
-            co.realUntil = 0;
             co.endOfFrame = false;
             while (co.stack.Count > 0)
             {
@@ -326,10 +306,6 @@ namespace UnityEngine
                 if (current is WaitForSeconds)
                 {
                     co.until = Time.time + ((WaitForSeconds)current).seconds;
-                }
-                else if (current is WaitForSecondsRealtime)
-                {
-                    co.realUntil = Time.realtimeSinceStartup + ((WaitForSecondsRealtime)current).seconds;
                 }
                 else if (current is WaitForEndOfFrame)
                 {
@@ -520,7 +496,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float time;
-            public float repeat;
         }
     }
 
@@ -536,7 +511,6 @@ namespace UnityEngine
         internal bool done;
         internal int lastFrame;
         internal float until;
-        internal float realUntil;
         internal bool endOfFrame;
         internal Coroutine waitFor;
 
@@ -555,13 +529,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal float seconds;
-
-        public WaitForSecondsRealtime(float seconds) { this.seconds = seconds; }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
     }
@@ -570,20 +537,10 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return Engine.Message(this, methodName, null) as Coroutine;
-        }
-
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
-        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.routine.GetType().Name.Contains("<" + methodName + ">")); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, 0); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
+        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
         public static void print(object message) { Debug.Log(message); }
     }
 }
