@@ -1,7 +1,7 @@
 /*
  * A car's health. Child colliders carry their own CarHealth whose parent is the car's main one,
- * which takes all damage. At zero the car explodes with a sound: the player is taken out if driving it and a
- * traffic car leaves play.
+ * which takes all damage. At zero the car explodes with a sound: the player is taken out if
+ * driving it and a traffic car leaves play.
  */
 using UnityEngine;
 

@@ -109,18 +109,18 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message by name on a component, public or private, as the engine does.</summary>
-        public static object Message(Component c, string name, object value)
+        public static void Message(Component c, string name, object value)
         {
             MethodInfo m = FindMethod(c.GetType(), name);
             if (m == null)
             {
-                return null;
+                return;
             }
             ParameterInfo[] ps = m.GetParameters();
             object[] args = ps.Length == 0 ? null : new object[] { value };
             try
             {
-                return m.Invoke(c, args);
+                m.Invoke(c, args);
             }
             catch (TargetInvocationException e)
             {
