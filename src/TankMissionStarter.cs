@@ -2,6 +2,7 @@
  * Shows the tank mission panels and plays a mission sound on the first frame that tank input is
  * enabled after having been disabled. hasShown is cleared while input is off and set again when
  * the panels appear. It starts true, so nothing is shown until input has been off at least once.
+ * Nothing is shown while a mission is under way.
  */
 using UnityEngine;
 
@@ -28,7 +29,7 @@ public class TankMissionStarter : MonoBehaviour
         {
             hasShown = false;
         }
-        else if (!hasShown)
+        else if (canShow && !hasShown)
         {
             hasShown = true;
             tankData.MissionPanel.SetActive(true);

@@ -96,7 +96,7 @@ public class VehicleTests : Scene
     }
 
     [Fact]
-    public void TankMissionPanelsShowOnceInputReturnsAndTheMarkerFollowsTheTank()
+    public void TankMissionPanelsShowOnceInputReturnsOutsideAMissionAndTheMarkerFollowsTheTank()
     {
         player = MakePlayer();
         SoundManager sounds = Sounds();
@@ -128,6 +128,15 @@ public class VehicleTests : Scene
         Assert.True(tankData.MissionPanel.activeSelf && tankData.TankFrenzyPanel.activeSelf);
         Assert.Same(tankSound, sounds.GetComponent<AudioSource>().played[0]);
         Assert.Equal(new Vector3(5, 50, 7), marker.transform.position);
+
+        tankData.MissionPanel.SetActive(false);
+        missions.IsCurrentlyOnAMission = true;
+        controller.inputEnabled = false;
+        Frames(1);
+        controller.inputEnabled = true;
+        Frames(1);
+        Assert.False(tankData.MissionPanel.activeSelf);
+        Assert.Single(sounds.GetComponent<AudioSource>().played);
     }
 
     [Fact]

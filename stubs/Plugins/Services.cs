@@ -1,6 +1,6 @@
 // Stands in for the ad, analytics and billing SDKs. Ads show nothing: a rewarded video counts as
-// watched at once and a banner reports that it loaded; showing and hiding a banner is logged. Analytics prints each event. Billing always
-// answers unpaid: a purchase never completes.
+// watched at once and a banner reports that it loaded; showing and hiding a banner is logged.
+// Analytics prints each event. Billing always answers unpaid: a purchase never completes.
 using System;
 using UnityEngine;
 
