@@ -123,6 +123,7 @@ public class AIController : MonoBehaviour, IAttackAgent, IActor, IDamageable {
         
         anim.SetInteger(weaponTypeHash, currentWeapon);
         anim.SetBool(weaponDrawnHash, true);
+        weaponDrawn = true;
     }
 
     private void PlayNoticeSounds()

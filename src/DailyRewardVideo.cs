@@ -65,7 +65,7 @@ public class DailyRewardVideo : MonoBehaviour {
         }
         else
         {
-            Object.Destroy(instance.RewardPanel);
+            Object.Destroy(RewardPanel);
         }
 
         if (instance.showRewardPanel)

@@ -71,8 +71,9 @@ public class FadeManager : MonoBehaviour {
         target.alpha = 1f;
 
         // With nothing stored GetBool returns its default of true and no ad shows; the flag is
-        // then cleared, so later scene starts show an ad unless something sets it again.
-        if (!PlayerPrefsHelper.GetBool("NoAdsOnce", true))
+        // then cleared, so later scene starts show an ad, when an ads manager is present, unless
+        // something sets it again.
+        if (!PlayerPrefsHelper.GetBool("NoAdsOnce", true) && AdsMaster.instance != null)
         {
             StartCoroutine(AdsMaster.instance.ShowAdvertisement());
         }

@@ -123,6 +123,8 @@ public class GaragePlayerPanel : MonoBehaviour
         // before the panel closes.
         OnSelect(currentClothes);
         playerParent.SetActive(false);
+        // Disabling stops SetStatBars, so the next raise must be free to start it again.
+        settingStats = false;
     }
 
     /// <summary>
@@ -326,7 +328,7 @@ public class GaragePlayerPanel : MonoBehaviour
 
     /// <summary>
     /// Counts statUpdateTime down each frame; increases during the wait extend it. Then copies all
-    /// four pending bars onto the committed bars.
+    /// four pending bars onto the committed bars and hides the upgrade button.
     /// </summary>
     IEnumerator SetStatBars()
     {
@@ -342,6 +344,7 @@ public class GaragePlayerPanel : MonoBehaviour
         playerStatBar[3].fillAmount = playerStatIncreaseBar[3].fillAmount;
         statUpdateTime = 0.0f;
         settingStats = false;
+        playerUpgradeButton.SetActive(false);
     }
 
     /// <summary>

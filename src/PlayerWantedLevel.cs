@@ -362,7 +362,7 @@ public class PlayerWantedLevel : MonoBehaviour
     /// <summary>
     /// Spawn points are chosen around the area center, not the player's current position.
     /// </summary>
-    public void SpawnPoliceOfficer()
+    public void SpawnPoliceOfficer(int tries = 0)
     {
         //Get random node from players cell
         Vector3 spawnPos = Vector3.zero;
@@ -436,7 +436,8 @@ public class PlayerWantedLevel : MonoBehaviour
             spawnRot = node.rotation;
         }
 
-        // A point that is too close makes the method call itself again for a fresh random point.
+        // A point that is too close makes the method call itself again for a fresh random point, up
+        // to 20 times; then none spawns and CheckPolice tries again on its next pass.
         if (Vector3.SqrMagnitude(playerPos2 - spawnPos) > spawnDistance) //Only spawn it if it's higher than 50 meters -> will look awkward if spawning behind player
         {
             //Spawn police
@@ -460,9 +461,9 @@ public class PlayerWantedLevel : MonoBehaviour
 
             spawnedPolice.Add(newPoliceOfficer);
         }
-        else
+        else if (tries < 20)
         {
-            SpawnPoliceOfficer();
+            SpawnPoliceOfficer(tries + 1);
         }
 
 

@@ -229,7 +229,7 @@ public class SpatialGrid : MonoBehaviour
         int sizeY = GridSizeY / CellSizeY;
 
         int halfCellX = CellSizeY / 2;
-        int halfCellY = CellSizeY / 2;
+        int halfCellY = CellSizeX / 2;
 
         Gizmos.color = Color.magenta;
 

@@ -85,7 +85,7 @@ public class MenuTests : Scene
         Sounds();
         Analytics();
         PlayerPrefs.SetInt("PlayerMoney", 300);
-        PlayerPrefs.SetInt("playerStatPoints", 2);
+        PlayerPrefs.SetInt("playerStatPoints", 3);
         Text label = Label();
         Wired<GarageManager>(m => { m.playerMoneyText = new[] { label }; m.playerGoldText = new Text[0]; m.goldPopup = Obj(); });
         Obj("ButtonPurchaseClothes");
@@ -120,10 +120,18 @@ public class MenuTests : Scene
         p.playerStatIncreaseBar[0].fillAmount = 0;
         p.IncreaseStat(0);
         Assert.Equal(250, PlayerPrefs.GetInt("playerHealthUpgrade"));
-        Assert.Equal(1, PlayerPrefs.GetInt("playerStatPoints"));
+        Assert.Equal(2, PlayerPrefs.GetInt("playerStatPoints"));
         Assert.True(GameObject.Find("ButtonPurchasePlayerUpgrades").activeSelf);
         Seconds(1.2f);
         Assert.Equal(0.1f, p.playerStatBar[0].fillAmount, 3);
+
+        // Closing the panel mid-wait stops the commit; raises after reopening still commit.
+        p.IncreaseStat(1);
+        p.gameObject.SetActive(false);
+        p.gameObject.SetActive(true);
+        p.IncreaseStat(1);
+        Seconds(1.2f);
+        Assert.Equal(0.2f, p.playerStatBar[1].fillAmount, 3);
     }
 
     [Fact]
@@ -350,6 +358,12 @@ public class MenuTests : Scene
         Add<SceneManager>();
         Frames(1);
         Assert.NotNull(SceneManager.instance);
+
+        // The first fade-out cleared NoAdsOnce, so the next scene's would show an ad, but there
+        // is no ads manager: the black screen still fades away.
+        FadeManager next = Fade(false);
+        Seconds(2);
+        Assert.False(next.BlackScreen.activeSelf);
     }
 
     [Fact]

@@ -61,6 +61,12 @@ public class WorldTests : Scene
         Assert.False(wanted.areaSprite.enabled);
         Seconds(3);
         Assert.False(Exists("Police(Clone)"));
+
+        // With every node too close to the area centre no officer spawns, and the search ends.
+        wanted.spawnDistance = 1e7f;
+        for (int i = 0; i < 3; i++) { wanted.ReportCrime(1); }
+        Seconds(2.5f);
+        Assert.False(Exists("Police(Clone)"));
     }
 
     [Fact]
@@ -93,6 +99,18 @@ public class WorldTests : Scene
         Frames(1);
         Assert.True(anim.GetBool("WeaponDrawn"));
         Assert.Equal(1, anim.GetInteger(Animator.StringToHash("WeaponType")));
+        GameObject ped = Obj("Pedestrian");
+        Animator pedAnim = Add<Animator>(ped);
+        Add<NavMeshAgent>(ped);
+        Add<AudioSource>(ped);
+        Add<AIController>(ped).Also(p => p.NoticeSounds = c.NoticeSounds).IsAlerted = true;
+        Frames(1);
+        int weapon = pedAnim.GetInteger(Animator.StringToHash("WeaponType"));
+        for (int i = 0; i < 20; i++)
+        {
+            Frames(1);
+            Assert.Equal(weapon, pedAnim.GetInteger(Animator.StringToHash("WeaponType")));
+        }
         c.Attack(Vector3.zero);
         c.Attack(Vector3.zero);
         Assert.True(ai.GetComponentInChildren<ParticleSystem>().isPlaying);
