@@ -90,10 +90,10 @@ public class ApacheUserController : MonoBehaviour
         else
         {
             // When no one is flying, the craft is pushed toward a vertical speed of -50. At rest,
-            // d is -50, so the force points downward until the craft falls that fast.
-            Vector3 vector = base.gameObject.transform.InverseTransformDirection(this.apacheData.rigidBody.velocity);
-            float d = -maxSpeed - vector.y;
-            Vector3 relativeForce = this.apacheData.rigidBody.mass * d * this.accelerationMultiplier.y * this.deltaTime * Vector3.up;
+            // speedDifference is -50, so the force points downward until the craft falls that fast.
+            Vector3 localVelocity = base.gameObject.transform.InverseTransformDirection(this.apacheData.rigidBody.velocity);
+            float speedDifference = -maxSpeed - localVelocity.y;
+            Vector3 relativeForce = this.apacheData.rigidBody.mass * speedDifference * this.accelerationMultiplier.y * this.deltaTime * Vector3.up;
             this.apacheData.rigidBody.AddRelativeForce(relativeForce);
         }
     }
@@ -108,34 +108,29 @@ public class ApacheUserController : MonoBehaviour
         else
         {
             col.isTrigger = false;
-            GameObject gameObject = col.gameObject;
+            GameObject destructible = col.gameObject;
             // Walks up the parents until it finds one with a Rigidbody or reaches the root,
             // logging an error if the root has none.
-            while (!gameObject.GetComponent<Rigidbody>())
+            while (!destructible.GetComponent<Rigidbody>())
             {
-                if (gameObject.transform == gameObject.transform.root)
+                if (destructible.transform == destructible.transform.root)
                 {
                     break;
                 }
-                gameObject = gameObject.transform.parent.gameObject;
-                bool flag = false;
-                if (gameObject.transform == gameObject.transform.root && !gameObject.GetComponent<Rigidbody>())
+                destructible = destructible.transform.parent.gameObject;
+                if (destructible.transform == destructible.transform.root && !destructible.GetComponent<Rigidbody>())
                 {
-                    Debug.LogError("Destructible object: No rigidbody found in parent game objects", gameObject);
-                    flag = true;
-                }
-                if (flag)
-                {
+                    Debug.LogError("Destructible object: No rigidbody found in parent game objects", destructible);
                     break;
                 }
             }
             // col.isTrigger was set to false above, so the object is now solid. The found body is
             // made dynamic with gravity and gets RemoveOnInvisible.
-            if (gameObject.GetComponent<Rigidbody>() != null)
+            if (destructible.GetComponent<Rigidbody>() != null)
             {
-                gameObject.GetComponent<Rigidbody>().isKinematic = false;
-                gameObject.GetComponent<Rigidbody>().useGravity = true;
-                gameObject.AddComponent<RemoveOnInvisible>();
+                destructible.GetComponent<Rigidbody>().isKinematic = false;
+                destructible.GetComponent<Rigidbody>().useGravity = true;
+                destructible.AddComponent<RemoveOnInvisible>();
             }
         }
     }
@@ -170,27 +165,27 @@ public class ApacheUserController : MonoBehaviour
         this.horAxis = Mathf.Sign(this.horAxis) * this.horAxis * this.horAxis;
         this.verAxis = Mathf.Sign(this.verAxis) * this.verAxis * this.verAxis;
 
-        float num2 = 0.5f * this.horAxis;
+        float yawRate = 0.5f * this.horAxis;
         // The yaw rate is half the horizontal axis plus a full ±1 from the left and right buttons,
         // clamped to [-1, 1].
-        num2 = Mathf.Clamp(num2 + (left ? -1f : right ? 1f : 0f), -1f, 1f);
-        Vector3 vector = base.gameObject.transform.localEulerAngles + new Vector3(0f, num2 * this.apacheData.rotationSpeed * this.deltaTime, 0f);
-        Quaternion rot = Quaternion.Euler(vector);
+        yawRate = Mathf.Clamp(yawRate + (left ? -1f : right ? 1f : 0f), -1f, 1f);
+        Vector3 eulerAngles = base.gameObject.transform.localEulerAngles + new Vector3(0f, yawRate * this.apacheData.rotationSpeed * this.deltaTime, 0f);
+        Quaternion rot = Quaternion.Euler(eulerAngles);
         this.apacheData.rigidBody.MoveRotation(rot);
-        Vector3 vector2 = base.gameObject.transform.InverseTransformDirection(this.apacheData.rigidBody.velocity);
+        Vector3 localVelocity = base.gameObject.transform.InverseTransformDirection(this.apacheData.rigidBody.velocity);
         if (horAxis > 0f)
         {
             // The force shrinks as the sideways speed nears 50 and reverses if it goes past. In
-            // the negative branch, the negative axis times the negative d times Vector3.left gives
-            // a leftward push.
-            float d = this.maxSpeed - vector2.x;
-            Vector3 relativeForce = this.horAxis * this.apacheData.rigidBody.mass * d * this.accelerationMultiplier.x * this.deltaTime * Vector3.right;
+            // the negative branch, the negative axis times the negative speedDifference times
+            // Vector3.left gives a leftward push.
+            float speedDifference = this.maxSpeed - localVelocity.x;
+            Vector3 relativeForce = this.horAxis * this.apacheData.rigidBody.mass * speedDifference * this.accelerationMultiplier.x * this.deltaTime * Vector3.right;
             this.apacheData.rigidBody.AddRelativeForce(relativeForce);
         }
         else if (horAxis < 0f)
         {
-            float d = -this.maxSpeed - vector2.x;
-            Vector3 relativeForce = this.horAxis * this.apacheData.rigidBody.mass * d * this.accelerationMultiplier.x * this.deltaTime * Vector3.left;
+            float speedDifference = -this.maxSpeed - localVelocity.x;
+            Vector3 relativeForce = this.horAxis * this.apacheData.rigidBody.mass * speedDifference * this.accelerationMultiplier.x * this.deltaTime * Vector3.left;
             this.apacheData.rigidBody.AddRelativeForce(relativeForce);
         }
         if (up)
@@ -199,8 +194,8 @@ public class ApacheUserController : MonoBehaviour
             // one drives the vertical speed toward ±50.
             if (base.transform.position.y < this.maxHeight)
             {
-                float d = this.maxSpeed - vector2.y;
-                Vector3 relativeForce = this.apacheData.rigidBody.mass * d * this.accelerationMultiplier.y * this.deltaTime * Vector3.up;
+                float speedDifference = this.maxSpeed - localVelocity.y;
+                Vector3 relativeForce = this.apacheData.rigidBody.mass * speedDifference * this.accelerationMultiplier.y * this.deltaTime * Vector3.up;
                 this.apacheData.rigidBody.AddRelativeForce(relativeForce);
             }
         }
@@ -208,44 +203,44 @@ public class ApacheUserController : MonoBehaviour
         {
             if (base.transform.position.y > this.minHeight)
             {
-                float d = -this.maxSpeed - vector2.y;
-                Vector3 relativeForce = this.apacheData.rigidBody.mass * d * this.accelerationMultiplier.y * this.deltaTime * Vector3.up;
+                float speedDifference = -this.maxSpeed - localVelocity.y;
+                Vector3 relativeForce = this.apacheData.rigidBody.mass * speedDifference * this.accelerationMultiplier.y * this.deltaTime * Vector3.up;
                 this.apacheData.rigidBody.AddRelativeForce(relativeForce);
             }
         }
         if (verAxis > 0f)
         {
-            float d = this.maxSpeed - vector2.z;
-            Vector3 relativeForce = this.verAxis * this.apacheData.rigidBody.mass * d * this.accelerationMultiplier.z * this.deltaTime * Vector3.forward;
+            float speedDifference = this.maxSpeed - localVelocity.z;
+            Vector3 relativeForce = this.verAxis * this.apacheData.rigidBody.mass * speedDifference * this.accelerationMultiplier.z * this.deltaTime * Vector3.forward;
             this.apacheData.rigidBody.AddRelativeForce(relativeForce);
         }
         else if (verAxis < 0f)
         {
-            float d = -this.maxSpeed - vector2.z;
-            Vector3 relativeForce = this.verAxis * this.apacheData.rigidBody.mass * d * this.accelerationMultiplier.z * this.deltaTime * Vector3.back;
+            float speedDifference = -this.maxSpeed - localVelocity.z;
+            Vector3 relativeForce = this.verAxis * this.apacheData.rigidBody.mass * speedDifference * this.accelerationMultiplier.z * this.deltaTime * Vector3.back;
             this.apacheData.rigidBody.AddRelativeForce(relativeForce);
         }
         // Each drag term opposes its own velocity component in proportion to dragMultiplier, for
         // example 0.9 × vx × mass × dt against sideways motion.
-        Vector3 relativeForce2 = vector2.x * this.dragMultiplier.x * this.apacheData.rigidBody.mass * this.deltaTime * Vector3.left;
-        this.apacheData.rigidBody.AddRelativeForce(relativeForce2);
-        relativeForce2 = vector2.y * this.dragMultiplier.y * this.apacheData.rigidBody.mass * this.deltaTime * Vector3.down;
-        this.apacheData.rigidBody.AddRelativeForce(relativeForce2);
-        relativeForce2 = vector2.z * this.dragMultiplier.z * this.apacheData.rigidBody.mass * this.deltaTime * Vector3.back;
-        this.apacheData.rigidBody.AddRelativeForce(relativeForce2);
+        Vector3 dragForce = localVelocity.x * this.dragMultiplier.x * this.apacheData.rigidBody.mass * this.deltaTime * Vector3.left;
+        this.apacheData.rigidBody.AddRelativeForce(dragForce);
+        dragForce = localVelocity.y * this.dragMultiplier.y * this.apacheData.rigidBody.mass * this.deltaTime * Vector3.down;
+        this.apacheData.rigidBody.AddRelativeForce(dragForce);
+        dragForce = localVelocity.z * this.dragMultiplier.z * this.apacheData.rigidBody.mass * this.deltaTime * Vector3.back;
+        this.apacheData.rigidBody.AddRelativeForce(dragForce);
         // The roll target is -vx/50 with a lower bound of -1. A sideways speed of 25 gives -0.5,
         // which is -12.5° with maxRollAngle at 25.
-        float num3 = Mathf.Max(-1f, -vector2.x / maxSpeed);
-        this.roll = Mathf.Lerp(this.roll, num3, this.rollSpeed * this.deltaTime);
+        float rollTarget = Mathf.Max(-1f, -localVelocity.x / maxSpeed);
+        this.roll = Mathf.Lerp(this.roll, rollTarget, this.rollSpeed * this.deltaTime);
         // The pitch target is vz/50 with an upper bound of 1, so forward speed of 50 or more tilts
         // the body the full 25°. Only the child body is rotated, not the rigidbody.
-        float num4 = Mathf.Min(1f, vector2.z / maxSpeed);
-        this.pitch = Mathf.Lerp(this.pitch, num4, this.pitchSpeed * this.deltaTime);
+        float pitchTarget = Mathf.Min(1f, localVelocity.z / maxSpeed);
+        this.pitch = Mathf.Lerp(this.pitch, pitchTarget, this.pitchSpeed * this.deltaTime);
         Vector3 localEulerAngles = this.apacheData.body.transform.localEulerAngles;
         this.apacheData.body.transform.localEulerAngles = new Vector3(this.maxPitchAngle * this.pitch, localEulerAngles.y, this.maxRollAngle * this.roll);
         // Rotor pitch rises with speed: at a speed of 20, 0.6 + 0.4 reaches the 1.0 cap.
-        float num5 = vector2.magnitude / maxSpeed;
-        this.apacheData.rotorSound.pitch = Mathf.Min(this.audioPitchMax, this.audioPitchMin + num5);
+        float speedFraction = localVelocity.magnitude / maxSpeed;
+        this.apacheData.rotorSound.pitch = Mathf.Min(this.audioPitchMax, this.audioPitchMin + speedFraction);
 
     }
 
