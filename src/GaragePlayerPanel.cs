@@ -278,23 +278,23 @@ public class GaragePlayerPanel : MonoBehaviour
                         // Adding 0.1 before truncating absorbs float drift: a fill of 0.3 stored
                         // as 0.2999 gives 3.099, so 3 steps, and 3*50+200 = 350. The range is 200
                         // at fill 0 to 700 at fill 1.
-                        int house = (int)(playerStatIncreaseBar[stat].fillAmount * 10.0f + 0.1f) * 50 + 200;
-                        PlayerPrefsHelper.SetInt("playerHealthUpgrade", house);
+                        int upgrade = (int)(playerStatIncreaseBar[stat].fillAmount * 10.0f + 0.1f) * 50 + 200;
+                        PlayerPrefsHelper.SetInt("playerHealthUpgrade", upgrade);
                         AnalyticsHandler.instance.LogEvent("Player Stats", "Upgrade Health");
                         break;
                     case 1:
                         playerStats.y = playerStatIncreaseBar[stat].fillAmount;
                         PlayerPrefsHelper.SetFloat("playerStatsY", playerStats.y);
-                        house = (int)(playerStatIncreaseBar[stat].fillAmount * 10.0f + 0.1f) * 50 + 200;
-                        PlayerPrefsHelper.SetInt("playerArmourUpgrade", house);
+                        upgrade = (int)(playerStatIncreaseBar[stat].fillAmount * 10.0f + 0.1f) * 50 + 200;
+                        PlayerPrefsHelper.SetInt("playerArmourUpgrade", upgrade);
                         AnalyticsHandler.instance.LogEvent("Player Stats", "Upgrade Armour");
                         break;
                     case 2:
                         playerStats.z = playerStatIncreaseBar[stat].fillAmount;
                         PlayerPrefsHelper.SetFloat("playerStatsZ", playerStats.z);
                         // Strength is steps plus one, e.g. fill 0.3 gives 4; the range is 1 to 11.
-                        int car = (int)(playerStatIncreaseBar[stat].fillAmount * 10.0f + 0.1f) + 1;
-                        PlayerPrefsHelper.SetInt("playerStrength", car);
+                        int strength = (int)(playerStatIncreaseBar[stat].fillAmount * 10.0f + 0.1f) + 1;
+                        PlayerPrefsHelper.SetInt("playerStrength", strength);
                         AnalyticsHandler.instance.LogEvent("Player Stats", "Upgrade Strength");
                         break;
                     case 3:
