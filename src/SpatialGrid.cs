@@ -150,15 +150,13 @@ public class SpatialGrid : MonoBehaviour
         sizeX = GridSizeX / CellSizeX;
         sizeY = GridSizeY / CellSizeY;
 
-        // Each half size matches the axis it bounds: halfCellX comes from the Y cell size and
-        // limits z, and halfCellY comes from the X cell size and limits x.
-        int halfCellX = CellSizeY / 2;
-        int halfCellY = CellSizeX / 2;
+        int halfCellY = CellSizeY / 2;
+        int halfCellX = CellSizeX / 2;
 
         // Replaces any earlier rows, so a rebuild discards the previous bucketing.
         Nodes = new GameObjectArray[sizeY];
 
-        Vector2 ppos;
+        Vector2 cellCenter;
         for (int y = 0; y < sizeY; y++)
         {
             if (Nodes[y] == null)
@@ -183,8 +181,8 @@ public class SpatialGrid : MonoBehaviour
 
                 // Centre of cell (x, y) on the XZ plane; with the origin at 0 and 100-unit cells,
                 // x = 2 and y = 7 give (250, 750).
-                ppos = new Vector2(OriginPoint.position.x + x * CellSizeX + halfCellY,
-                                    OriginPoint.position.z + y * CellSizeY + halfCellX);
+                cellCenter = new Vector2(OriginPoint.position.x + x * CellSizeX + halfCellX,
+                                          OriginPoint.position.z + y * CellSizeY + halfCellY);
 
                 // Every node is tested against every cell, so a build costs cells times nodes. A
                 // node lying exactly on a shared border passes both cells' inclusive tests and is
@@ -192,20 +190,20 @@ public class SpatialGrid : MonoBehaviour
                 for (int i = 0; i < Manager.AllPedestrianNodes.Count; i++)
                 {
                     Transform tobj = Manager.AllPedestrianNodes[i].transform;
-                    Vector2 pOIndex = new Vector2(tobj.position.x, tobj.position.z);
-                    if (pOIndex.x > ppos.x + halfCellY)
+                    Vector2 nodePosition = new Vector2(tobj.position.x, tobj.position.z);
+                    if (nodePosition.x > cellCenter.x + halfCellX)
                     {
                         continue;
                     }
-                    if (pOIndex.x < ppos.x - halfCellY)
+                    if (nodePosition.x < cellCenter.x - halfCellX)
                     {
                         continue;
                     }
-                    if (pOIndex.y > ppos.y + halfCellX)
+                    if (nodePosition.y > cellCenter.y + halfCellY)
                     {
                         continue;
                     }
-                    if (pOIndex.y < ppos.y - halfCellX)
+                    if (nodePosition.y < cellCenter.y - halfCellY)
                     {
                         continue;
                     }
@@ -228,24 +226,24 @@ public class SpatialGrid : MonoBehaviour
         int sizeX = GridSizeX / CellSizeX;
         int sizeY = GridSizeY / CellSizeY;
 
-        int halfCellX = CellSizeY / 2;
-        int halfCellY = CellSizeX / 2;
+        int halfCellY = CellSizeY / 2;
+        int halfCellX = CellSizeX / 2;
 
         Gizmos.color = Color.magenta;
 
-        Vector2 ppos;
+        Vector2 cellCenter;
         for (int y = 0; y < sizeY; y++)
         {
             for (int x = 0; x < sizeX; x++)
             {
-                ppos = new Vector2(OriginPoint.position.x + CellSizeX * x + CellSizeX / 2,
-                                    OriginPoint.position.z + CellSizeY * y + CellSizeY / 2);
+                cellCenter = new Vector2(OriginPoint.position.x + CellSizeX * x + CellSizeX / 2,
+                                          OriginPoint.position.z + CellSizeY * y + CellSizeY / 2);
                 
                 //draw cell
-                Gizmos.DrawLine(new Vector3(ppos.x - halfCellY, 1, ppos.y - halfCellX), new Vector3(ppos.x + halfCellY, 1, ppos.y - halfCellX));
-                Gizmos.DrawLine(new Vector3(ppos.x - halfCellY, 1, ppos.y - halfCellX), new Vector3(ppos.x - halfCellY, 1, ppos.y + halfCellX));
-                Gizmos.DrawLine(new Vector3(ppos.x - halfCellY, 1, ppos.y + halfCellX), new Vector3(ppos.x + halfCellY, 1, ppos.y + halfCellX));
-                Gizmos.DrawLine(new Vector3(ppos.x + halfCellY, 1, ppos.y - halfCellX), new Vector3(ppos.x + halfCellY, 1, ppos.y + halfCellX));
+                Gizmos.DrawLine(new Vector3(cellCenter.x - halfCellX, 1, cellCenter.y - halfCellY), new Vector3(cellCenter.x + halfCellX, 1, cellCenter.y - halfCellY));
+                Gizmos.DrawLine(new Vector3(cellCenter.x - halfCellX, 1, cellCenter.y - halfCellY), new Vector3(cellCenter.x - halfCellX, 1, cellCenter.y + halfCellY));
+                Gizmos.DrawLine(new Vector3(cellCenter.x - halfCellX, 1, cellCenter.y + halfCellY), new Vector3(cellCenter.x + halfCellX, 1, cellCenter.y + halfCellY));
+                Gizmos.DrawLine(new Vector3(cellCenter.x + halfCellX, 1, cellCenter.y - halfCellY), new Vector3(cellCenter.x + halfCellX, 1, cellCenter.y + halfCellY));
 
                 // Green rises with the row and blue with the column, so nodes in neighbouring
                 // cells can be told apart; the colour goes back to magenta after each cell's cubes
@@ -262,7 +260,7 @@ public class SpatialGrid : MonoBehaviour
                 for (int i = 0; i < Nodes[y].arr[x].Count; i++)
                 {
                     Transform tobj = Nodes[y].arr[x][i].transform;
-                    Gizmos.DrawCube(tobj.transform.position, Vector3.one);
+                    Gizmos.DrawCube(tobj.position, Vector3.one);
                 }
 
                 Gizmos.color = Color.magenta;
