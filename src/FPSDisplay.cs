@@ -26,7 +26,7 @@ public class FPSDisplay : MonoBehaviour
         style.alignment = TextAnchor.UpperLeft;
         // Font size is fontSizeValue times 2% of the screen height in integer math, so a height of
         // 1080 gives 21.
-        style.fontSize = (int)(fontSizeValue * h * 2 / 100);
+        style.fontSize = fontSizeValue * h * 2 / 100;
         style.normal.textColor = new Color(0.0f, 0.0f, 0.0f, 1.0f);
         float msec = deltaTime * 1000.0f;
         float fps = 1.0f / deltaTime;

@@ -12,8 +12,7 @@ public class GroundedControlSMB : CustomSMB {
 	public override void Init (Animator anim)
 	{
 		groundLayer = userInput.groundLayer;
-		// The LayerMask is cast to its integer bit mask for the manager.
-		m_GroundedManager.Init(anim, (int) groundLayer);
+		m_GroundedManager.Init(anim, groundLayer);
 	}
 
 	public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)

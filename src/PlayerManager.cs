@@ -569,7 +569,7 @@ public class PlayerManager : MonoBehaviour, IDamageable {
 	{
 		// The reward grows by 10% per level above 1 and is then scaled by multiplier. Level 3 with
 		// multiplier 1 gives 650 × 1.21 = 786.5, truncated to 786.
-		float exp = (float)baseEXPReward;
+		float exp = baseEXPReward;
 		for(int i = 1; i < playerLevel; i++)
 		{
 			exp *= EXPRewardScale;
@@ -582,7 +582,7 @@ public class PlayerManager : MonoBehaviour, IDamageable {
 	{
 		// The requirement is 500 × 1.2 raised to (level − 1), truncated: level 2 needs 600, level
 		// 3 needs 720.
-		float exp = (float)baseEXPReq;
+		float exp = baseEXPReq;
 		for(int i = 1; i < playerLevel; i++)
 		{
 			exp *= EXPNextScale;

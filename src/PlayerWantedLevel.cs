@@ -455,7 +455,7 @@ public class PlayerWantedLevel : MonoBehaviour
             mapIcon.target = newPoliceOfficer.transform;
 
             //Add and create police icons
-            map.GetComponent<Map>().icons.Add(mapIcon);
+            map.icons.Add(mapIcon);
             // The minimap icons are rebuilt after the new icon is registered.
             minimap.CreateIcons(true);
 

@@ -66,12 +66,11 @@ public class RadioTransmitter : MonoBehaviour
 
     public RadioStation FindStation(int i)
     {
-        int I = i;
-        if (I > AllStations.Length - 1)
+        if (i > AllStations.Length - 1)
         {
-            I = 0;
+            i = 0;
         }
 
-        return AllStations[I];
+        return AllStations[i];
     }
 }

@@ -34,7 +34,7 @@ public class TankWeapons : MonoBehaviour
         {
             rocketSpawn.GetComponent<Projectile>().afterBurner.SetActive(true);
         }
-        AddForceToProjectile(rocketSpawn.gameObject);
+        AddForceToProjectile(rocketSpawn);
         tankFire.Play();
         rocketSpawn = Instantiate(rocketPrefab, spawnPos.position, spawnPos.rotation) as GameObject;
         rocketSpawn.transform.SetParent(spawnPos);
