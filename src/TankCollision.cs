@@ -8,8 +8,8 @@ public class TankCollision : MonoBehaviour
 {
     public void OnTriggerEnter(Collider collision)
     {
-       CarStats health = collision.transform.GetComponentInParent<CarStats>();
-        if(health != null && !health.isTank)
+       CarStats carStats = collision.transform.GetComponentInParent<CarStats>();
+        if(carStats != null && !carStats.isTank)
         {
             // Unlike CarStats, this is looked up on the hit transform itself, so a child collider
             // that lacks it is skipped.
