@@ -205,7 +205,6 @@ public class GaragePlayerPanel : MonoBehaviour
     /// </summary>
     public void SetPurchasedClothes(bool purchaseClothes = false)
     {
-        int i;
         if (purchaseClothes && GarageManager.instance.SpendMoney((int)clothesPrices[currentClothes].x))
         {
             ownedClothes[currentClothes] = true;
@@ -216,7 +215,7 @@ public class GaragePlayerPanel : MonoBehaviour
             AnalyticsHandler.instance.LogEvent("Item Purchased Cash", "Player: Clothes " + "\"" + clothesNames[currentClothes] + "\"" + ", $" + ((int)clothesPrices[currentClothes].x).ToString());
         }
 
-        for (i = 0; i < playerClothes.Length; i++)
+        for (int i = 0; i < playerClothes.Length; i++)
         {
             foreach (Transform child in clothesButtons[i].transform)
             {

@@ -370,7 +370,7 @@ public class PlayerWantedLevel : MonoBehaviour
 
         Vector2[] spawnCells;
 
-        Vector3 playerPos2 = new Vector3(areaSprite.transform.position.x, 0, areaSprite.transform.position.z);
+        Vector3 areaCenter = new Vector3(areaSprite.transform.position.x, 0, areaSprite.transform.position.z);
 
         // Up to 20 random picks among the adjacent grid cells look for a cell that holds objects.
         spawnCells = SpatialGrid.Instance.AdjacentIndexes(SpatialGrid.Instance.GetIndices(areaSprite.transform));       
@@ -438,7 +438,7 @@ public class PlayerWantedLevel : MonoBehaviour
 
         // A point that is too close makes the method call itself again for a fresh random point, up
         // to 20 times; then none spawns and CheckPolice tries again on its next pass.
-        if (Vector3.SqrMagnitude(playerPos2 - spawnPos) > spawnDistance) //Only spawn it if it's higher than 50 meters -> will look awkward if spawning behind player
+        if (Vector3.SqrMagnitude(areaCenter - spawnPos) > spawnDistance) //Only spawn it if it's higher than 50 meters -> will look awkward if spawning behind player
         {
             //Spawn police
 
